@@ -1,0 +1,73 @@
+/*
+ * Plays a sound file in one of two ways: on a throwaway thread with the blocking SndPlaySync, or
+ * asynchronously through an opened handle kept in hSound. PlayAsync stores the handle that
+ * StopAsync later closes, so StopAsync belongs after PlayAsync on the same instance.
+ */
+using System;
+using System.Runtime.InteropServices;
+using System.Threading;
+
+namespace Bibliotheek
+{
+    public class Sound
+    {
+        private const int SND_SCOPE_PROCESS = 0x00000001;
+
+        [DllImport("aygshell.dll")]
+        private static extern uint SndPlaySync(string pszSoundFile, uint dwFlags);
+
+        [DllImport("aygshell.dll")]
+        private static extern uint SndOpen(string pszSoundFile, ref System.IntPtr phSound);
+
+        [DllImport("aygshell.dll")]
+        private static extern uint SndPlayAsync(System.IntPtr hSound, uint dwFlags);
+
+        [DllImport("aygshell.dll")]
+        private static extern uint SndClose(System.IntPtr hSound);
+
+        [DllImport("aygshell.dll")]
+        private static extern uint SndStop(int SoundScope, System.IntPtr hSound);
+
+        /// <summary>
+        /// Shared by PlayAsync and StopAsync. Each PlayAsync call overwrites it with the newest
+        /// opened handle.
+        /// </summary>
+        System.IntPtr hSound = System.IntPtr.Zero;
+
+        //-------------------
+        // Instance Varialbes
+        //-------------------
+        private string m_fileName;
+
+        public Sound(string fileName)
+        {
+            m_fileName = fileName;
+        }
+
+        public void Play()
+        {
+            Thread ThreadPlayAndVibrate = new Thread(new ThreadStart(ThreadWorker));
+            ThreadPlayAndVibrate.Start();
+        }
+
+        public void PlayAsync()
+        {
+            SndOpen(m_fileName, ref hSound);
+            SndPlayAsync(hSound, 0);
+        }
+
+        public void StopAsync()
+        {
+            SndClose(hSound);
+            // 1 equals SND_SCOPE_PROCESS, so this stops all sounds started by this process rather
+            // than a single handle.
+            SndStop(1, System.IntPtr.Zero);
+        }
+
+        private void ThreadWorker()
+        {
+            SndPlaySync(m_fileName, 0);
+        }
+
+    }
+}
