@@ -17,7 +17,7 @@ namespace Bibliotheek
         {
             // The parts are not zero-padded: base name Log with month 3 and day 5 gives Log_3_5_
             // followed by the year and .log, so each calendar day gets its own file.
-            return Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase) + "\\" + BaseFileName + "_" +
+            return Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" + BaseFileName + "_" +
                                                 DateTime.Now.Month + "_" + DateTime.Now.Day + "_" + DateTime.Now.Year + ".log";
         }
 

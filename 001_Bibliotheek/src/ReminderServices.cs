@@ -62,6 +62,7 @@ namespace Bibliotheek
         /// Trigger record handed to CeSetUserNotificationEx. Because it is a class, it is passed by
         /// reference, and Size must hold its marshalled byte size before the call.
         /// </summary>
+        [StructLayout(LayoutKind.Sequential)]
         public class CE_NOTIFICATION_TRIGGER
         {
             public UInt32 Size;
@@ -78,6 +79,7 @@ namespace Bibliotheek
             public SYSTEMTIME EndTime;
         }
 
+        [StructLayout(LayoutKind.Sequential)]
         public class CE_USER_NOTIFICATION
         {
             public UInt32 ActionFlags;

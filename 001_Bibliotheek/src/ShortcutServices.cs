@@ -29,7 +29,7 @@ namespace Bibliotheek
             StringBuilder path = new StringBuilder(255);
             SHGetSpecialFolderPath(IntPtr.Zero, path, CSIDL_STARTUP, 0);
             StringBuilder shortcutPath = new StringBuilder(Path.Combine(path.ToString(), "MissedCallReminder.lnk"));
-            String currentWorkingPath = (Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase));
+            String currentWorkingPath = (Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location));
             // The target is the executable in this assembly's directory, wrapped in quotes so
             // spaces in the directory survive, followed by the -s switch.
             StringBuilder targetPath = new StringBuilder("\"" + Path.Combine (currentWorkingPath, "MissedCallReminder.exe") + "\" -s");

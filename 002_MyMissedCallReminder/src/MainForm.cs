@@ -83,6 +83,7 @@ namespace MyMissedCallReminder
         private RadioButton checkBoxTone;
         private CheckBox checkBoxNoReminderBetween;
         private MyOpenFileDialog myopenfiledialog;
+        private NotifyIcon notifyIcon;
         private int nrofmissed;
         private int nrofmissedsms;
         private int nrofmissedmms;
@@ -105,6 +106,7 @@ namespace MyMissedCallReminder
 
         private void InitializeComponent()
         {
+            this.components = new System.ComponentModel.Container();
             this.mainmenu = new System.Windows.Forms.MainMenu();
             this.menuitem1 = new System.Windows.Forms.MenuItem();
             this.menuitem2 = new System.Windows.Forms.MenuItem();
@@ -175,6 +177,7 @@ namespace MyMissedCallReminder
             this.label11 = new System.Windows.Forms.Label();
             this.label10 = new System.Windows.Forms.Label();
             this.profilestab = new System.Windows.Forms.TabPage();
+            this.notifyIcon = new System.Windows.Forms.NotifyIcon(this.components);
             this.tabcontrol.SuspendLayout();
             this.maintab.SuspendLayout();
             this.notificationstab.SuspendLayout();
@@ -311,14 +314,14 @@ namespace MyMissedCallReminder
             this.label17.Location = new System.Drawing.Point(24, 108);
             this.label17.Name = "label17";
             this.label17.Size = new System.Drawing.Size(75, 23);
-            this.label17.Text = "Missed Calls";
+            this.label17.Text = "Missed email";
             // 
             // label18
             // 
             this.label18.Location = new System.Drawing.Point(24, 74);
             this.label18.Name = "label18";
             this.label18.Size = new System.Drawing.Size(75, 23);
-            this.label18.Text = "Missed SMS";
+            this.label18.Text = "Missed MMS";
             // 
             // notificationstab
             // 
@@ -779,6 +782,12 @@ namespace MyMissedCallReminder
             this.profilestab.Size = new System.Drawing.Size(200, 100);
             this.profilestab.Text = "Profiles";
             // 
+            // notifyIcon
+            // 
+            this.notifyIcon.Icon = System.Drawing.SystemIcons.Application;
+            this.notifyIcon.Text = "MissedCallReminder";
+            this.notifyIcon.Click += new System.EventHandler(this.notifyIcon_Click);
+            // 
             // MainForm
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
@@ -860,6 +869,7 @@ namespace MyMissedCallReminder
             checkBoxNoWakeup.Checked = Bibliotheek.RegistryServices.GetDoNotWakeup();
             menuitem7.Checked = Bibliotheek.ShortcutServices.AutoStartUpShortcutExists();
             menuitem8.Checked = !Bibliotheek.RegistryServices.GetMinimizeToTaskbar();
+            notifyIcon.Visible = Bibliotheek.RegistryServices.GetMinimizeToTaskbar();
             
 
             for (int i = 0; i <=23; i++)
@@ -892,6 +902,7 @@ namespace MyMissedCallReminder
             if (!Bibliotheek.RegistryServices.GetDebugMode() && tabcontrol.TabPages.Contains(maintab))
             {
                 tabcontrol.TabPages.RemoveAt(0);
+                tabcontrol.SelectedTab.Show();
             }
 
             ResizeForm();
@@ -1021,7 +1032,7 @@ namespace MyMissedCallReminder
                 Bibliotheek.RegistryServices.SetMissedPhoneCallAlert(false);
                 Bibliotheek.RegistryServices.SetUnreadMessagingAlert(false);
                 
-                string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+                string path = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
                 Bibliotheek.ReminderServices.DeleteMyReminderNotification(Path.Combine(path, "myplayreminder.exe"));
             }
 
@@ -1050,11 +1061,13 @@ namespace MyMissedCallReminder
             {
                 menuitem8.Checked = false;
                 Bibliotheek.RegistryServices.SetMinimizeToTaskbar(true);
+                notifyIcon.Visible = true;
             }
             else
             {
                 menuitem8.Checked = true;
                 Bibliotheek.RegistryServices.SetMinimizeToTaskbar(false);
+                notifyIcon.Visible = false;
             }
         }
         public void SetToneTextBox(int index, string text)
