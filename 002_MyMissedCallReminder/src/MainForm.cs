@@ -98,6 +98,7 @@ namespace MyMissedCallReminder
         {
             if ((disposing) && (components != null)) 
             {
+                notifyIcon.Visible = false;
                 components.Dispose();
             }
             base.Dispose(disposing);
