@@ -89,6 +89,22 @@ namespace Tests
         }
 
         [Fact]
+        public void ASquareScreenShortensTheTabs()
+        {
+            Environment.SetEnvironmentVariable("WINCE_SCREEN", "240x240");
+            try
+            {
+                Open();
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("WINCE_SCREEN", null);
+            }
+            Assert.Equal(240, form.Height);
+            Assert.Equal(185, F<TabControl>("tabcontrol").Height);
+        }
+
+        [Fact]
         public void StartWithSwitchSGoesToTheBackground()
         {
             RegistryServices.SetMinimizeToTaskbar(true);

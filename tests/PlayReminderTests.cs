@@ -11,6 +11,9 @@ namespace Tests
         {
             RegistryServices.SetMissedPhoneCallAlert(true);
             RegistryServices.SetVibrateLength(0);
+            RegistryServices.SetNoReminderBetween(true);
+            RegistryServices.SetNoReminderFrom(DateTime.Now.AddHours(1));
+            RegistryServices.SetNoReminderTill(DateTime.Now.AddHours(2));
             SetCounts(2, 0, 0, 0);
             MyPlayReminder.Program.Main(new string[0]);
             string log = WaitForDeviceLog("LED 1 OFF");
@@ -35,8 +38,9 @@ namespace Tests
             RegistryServices.SetUnreadMessagingAlert(true);
             RegistryServices.SetDoNotWakeup(true);
             RegistryServices.SetNoReminderBetween(true);
+            // A window that passes midnight, 23 hours long, with now inside it.
             RegistryServices.SetNoReminderFrom(DateTime.Now.AddHours(-1));
-            RegistryServices.SetNoReminderTill(DateTime.Now.AddHours(1));
+            RegistryServices.SetNoReminderTill(DateTime.Now.AddHours(-2));
             SetCounts(0, 0, 0, 1);
             MyPlayReminder.Program.Main(new string[0]);
             System.Threading.Thread.Sleep(500);
