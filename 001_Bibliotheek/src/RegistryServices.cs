@@ -140,7 +140,6 @@ namespace Bibliotheek
             using (RegistryKey key = Registry.CurrentUser.CreateSubKey(SettingsKey))
             {
                 key.SetValue(name, value);
-                key.Flush();
             }
         }
 
