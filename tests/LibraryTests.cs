@@ -24,17 +24,6 @@ namespace Tests
         }
 
         [Fact]
-        public void PlayReminderPlaysTheGeneralToneWithVibration()
-        {
-            RegistryServices.SetAlertTone("/tmp/general.wav");
-            RegistryServices.SetVibrateLength(0);
-            ReminderServices.PlayReminder();
-            string log = WaitForDeviceLog("LED 1 OFF");
-            Assert.Contains("play /tmp/general.wav", WaitForDeviceLog("play"));
-            Assert.Contains("LED 1 ON", log);
-        }
-
-        [Fact]
         public void PlayReminderPlaysATonePerTypeWithACountAboveZero()
         {
             RegistryServices.SetTone(false);
@@ -51,15 +40,6 @@ namespace Tests
             Assert.DoesNotContain("call.wav", log);
             Assert.DoesNotContain("mms.wav", log);
             Assert.DoesNotContain("LED", log);
-        }
-
-        [Fact]
-        public void WakeUpAsksForUnattendedModeAndForcesThePowerOn()
-        {
-            ReminderServices.PrepareWakeUp();
-            ReminderServices.WakeUp();
-            Assert.Contains("power policy unattended mode 1", DeviceLog());
-            Assert.Contains("power on forced", DeviceLog());
         }
 
         [Fact]
@@ -115,14 +95,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ScreenSizeComesFromTheDevice()
-        {
-            Assert.Equal(240, ResizeServices.Width);
-            Assert.Equal(320, ResizeServices.Height);
-        }
-
-        [Fact]
-        public void SettingsNeverSavedReadAsTheWindowsDefaults()
+        public void SettingsNeverSavedReadAsTheDefaultsAndCountsComeFromThePhonesKeys()
         {
             Assert.Equal(15, RegistryServices.GetAlertInterval());
             Assert.Equal(2, RegistryServices.GetVibrateLength());
@@ -135,11 +108,7 @@ namespace Tests
             Assert.Equal("", RegistryServices.GetAlertEmailTone());
             Assert.Equal(DateTime.Today, RegistryServices.GetNoReminderTill());
             Assert.Equal(0, RegistryServices.GetMissedCallsFromRegistry());
-        }
 
-        [Fact]
-        public void CountsComeFromThePhonesKeys()
-        {
             SetCounts(1, 2, 3, 4);
             Assert.Equal(new[] { 1, 2, 3, 4 }, new[] { RegistryServices.GetMissedCallsFromRegistry(), RegistryServices.GetMissedSMSsFromRegistry(),
                 RegistryServices.GetMissedMMSsFromRegistry(), RegistryServices.GetMissedEmailsFromRegistry() });

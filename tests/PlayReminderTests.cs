@@ -17,6 +17,7 @@ namespace Tests
             SetCounts(2, 0, 0, 0);
             MyPlayReminder.Program.Main(new string[0]);
             string log = WaitForDeviceLog("LED 1 OFF");
+            Assert.Contains("power policy unattended mode 1", log);
             Assert.Contains("power on forced", log);
             Assert.Contains("play \\My Documents\\bugshey.wav", WaitForDeviceLog("play"));
             Assert.True(ReminderServices.MyReminderNotificationExists(PlayReminderPath));
