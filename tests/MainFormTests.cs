@@ -1,4 +1,6 @@
 using System;
+using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -58,6 +60,20 @@ namespace Tests
         {
             F<MenuItem>(menuitem).PerformClick();
             Application.DoEvents();
+        }
+
+        /// <summary>
+        /// Clicks into a control on the display and presses keys, as a user does (xdotool).
+        /// </summary>
+        void Press(string control, string keys)
+        {
+            Point p = F<Control>(control).PointToScreen(new Point(10, 10));
+            Process xdotool = Process.Start("xdotool", String.Format("mousemove {0} {1} click 1 sleep 0.3 key {2} sleep 0.3", p.X, p.Y, keys));
+            while (!xdotool.HasExited)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
         }
 
         string[] TabNames()
@@ -157,6 +173,21 @@ namespace Tests
             Assert.True(F<CheckBox>("checkBoxNoReminderBetween").Checked);
             Assert.Equal(new[] { 22, 30, 7, 15 }, new[] { "comboBoxHourFrom", "comboBoxMinutesFrom", "comboBoxHourTill", "comboBoxMinutesTill" }
                 .Select(c => F<ComboBox>(c).SelectedIndex).ToArray());
+        }
+
+        [Fact]
+        public void ApplySavesTheTimeBoxesChosenWithTheKeyboard()
+        {
+            Open();
+            F<TabControl>("tabcontrol").SelectedTab = F<TabPage>("settingstab");
+            Raise(F<CheckBox>("checkBoxNoReminderBetween"), "OnClick");
+            Press("comboBoxHourFrom", "Down Down Down Return");
+            Press("comboBoxMinutesFrom", "7 Return");
+            Press("comboBoxHourTill", "1 Return");
+            Press("comboBoxMinutesTill", "Down Return");
+            Click("menuitem1");
+            Assert.Equal(DateTime.Today.AddHours(2).AddMinutes(7), RegistryServices.GetNoReminderFrom());
+            Assert.Equal(DateTime.Today.AddDays(1).AddHours(1), RegistryServices.GetNoReminderTill());
         }
 
         [Fact]

@@ -666,6 +666,7 @@ namespace MyMissedCallReminder
             // 
             // comboBoxMinutesTill
             // 
+            this.comboBoxMinutesTill.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.comboBoxMinutesTill.Location = new System.Drawing.Point(138, 58);
             this.comboBoxMinutesTill.Name = "comboBoxMinutesTill";
             this.comboBoxMinutesTill.Size = new System.Drawing.Size(56, 23);
@@ -673,6 +674,7 @@ namespace MyMissedCallReminder
             // 
             // comboBoxHourTill
             // 
+            this.comboBoxHourTill.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.comboBoxHourTill.Location = new System.Drawing.Point(79, 58);
             this.comboBoxHourTill.Name = "comboBoxHourTill";
             this.comboBoxHourTill.Size = new System.Drawing.Size(53, 23);
@@ -688,6 +690,7 @@ namespace MyMissedCallReminder
             // 
             // comboBoxMinutesFrom
             // 
+            this.comboBoxMinutesFrom.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.comboBoxMinutesFrom.Location = new System.Drawing.Point(138, 29);
             this.comboBoxMinutesFrom.Name = "comboBoxMinutesFrom";
             this.comboBoxMinutesFrom.Size = new System.Drawing.Size(56, 23);
@@ -695,6 +698,7 @@ namespace MyMissedCallReminder
             // 
             // comboBoxHourFrom
             // 
+            this.comboBoxHourFrom.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.comboBoxHourFrom.Location = new System.Drawing.Point(79, 29);
             this.comboBoxHourFrom.Name = "comboBoxHourFrom";
             this.comboBoxHourFrom.Size = new System.Drawing.Size(53, 23);
