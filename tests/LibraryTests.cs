@@ -40,6 +40,10 @@ namespace Tests
             Assert.DoesNotContain("call.wav", log);
             Assert.DoesNotContain("mms.wav", log);
             Assert.DoesNotContain("LED", log);
+
+            File.Delete(Path.Combine(Home, ".wince/device.log"));
+            ReminderServices.DisplayReminder();
+            Assert.Contains("email.wav", WaitForDeviceLog("email.wav"));
         }
 
         [Fact]

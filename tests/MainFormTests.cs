@@ -259,6 +259,12 @@ namespace Tests
             Raise(F<CheckBox>("checkBoxNoReminderBetween"), "OnClick");
             Assert.True(F<ComboBox>("comboBoxHourTill").Enabled);
             Assert.True(F<ComboBox>("comboBoxMinutesFrom").Enabled);
+
+            // Apply with only the From hour picked: the boxes left empty count as 0.
+            F<ComboBox>("comboBoxHourFrom").SelectedIndex = 3;
+            Click("menuitem1");
+            Assert.Equal(DateTime.Today.AddHours(3), RegistryServices.GetNoReminderFrom());
+            Assert.Equal(DateTime.Today.AddDays(1), RegistryServices.GetNoReminderTill());
         }
 
         [Fact]

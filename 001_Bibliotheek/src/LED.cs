@@ -2,9 +2,11 @@
  * Switches notification LEDs off, on or blinking through the native NLED calls, and uses one of
  * them as a vibration source for a set number of seconds. A caller builds an LED with the
  * vibration LED index and calls VibrateGivenPeriod. That call hands the work to a StatusChecker
- * whose own thread turns the LED on, sleeps and turns it off, so the caller is never blocked.
+ * whose own thread turns the LED on, sleeps and turns it off (unless a later vibration still runs
+ * on it), so the caller is never blocked.
  */
 using System;
+using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Threading;
 using Microsoft.WindowsCE.Forms;
@@ -120,6 +122,11 @@ namespace Bibliotheek
         int seconds;
 
         /// <summary>
+        /// How many workers keep each LED on; the last one to finish switches it off.
+        /// </summary>
+        static Dictionary<int, int> running = new Dictionary<int, int>();
+
+        /// <summary>
         /// Starts the worker thread at once, so creating the object is enough to begin the on,
         /// wait, off cycle.
         /// </summary>
@@ -133,12 +140,18 @@ namespace Bibliotheek
 
         private void ThreadWorker()
         {
-            LED.SetLedStatus(this.vibrateLEDid, LED.Status.ON);
+            lock (running)
+            {
+                running[this.vibrateLEDid] = (running.ContainsKey(this.vibrateLEDid) ? running[this.vibrateLEDid] : 0) + 1;
+                LED.SetLedStatus(this.vibrateLEDid, LED.Status.ON);
+            }
             Application.DoEvents();
             // Blocks only this worker thread; 3 seconds becomes 3000 ms. seconds must be zero or
             // positive for Thread.Sleep to accept the value.
             Thread.Sleep(0 + this.seconds * 1000);
-            LED.SetLedStatus(this.vibrateLEDid, LED.Status.OFF);
+            lock (running)
+                if (--running[this.vibrateLEDid] == 0)
+                    LED.SetLedStatus(this.vibrateLEDid, LED.Status.OFF);
         }
     }
 }

@@ -469,7 +469,7 @@ namespace Bibliotheek
 
         public static void DisplayReminder()
         {
-            ReminderServices.DisplayReminder();
+            ReminderServices.PlayReminder();
         }
 
         /// <summary>

@@ -1,7 +1,8 @@
 /*
  * Plays a sound file in one of two ways: on a throwaway thread with the blocking SndPlaySync, or
  * asynchronously through an opened handle kept in hSound. PlayAsync stores the handle that
- * StopAsync later closes, so StopAsync belongs after PlayAsync on the same instance.
+ * StopAsync, or the next PlayAsync, later closes, so StopAsync belongs after PlayAsync on the same
+ * instance.
  */
 using System;
 using System.Runtime.InteropServices;
@@ -29,8 +30,8 @@ namespace Bibliotheek
         private static extern uint SndStop(int SoundScope, System.IntPtr hSound);
 
         /// <summary>
-        /// Shared by PlayAsync and StopAsync. Each PlayAsync call overwrites it with the newest
-        /// opened handle.
+        /// Shared by PlayAsync and StopAsync. Each PlayAsync call closes the handle still open and
+        /// keeps the newest opened one; Zero when none is open.
         /// </summary>
         System.IntPtr hSound = System.IntPtr.Zero;
 
@@ -52,6 +53,8 @@ namespace Bibliotheek
 
         public void PlayAsync()
         {
+            if (hSound != System.IntPtr.Zero)
+                SndClose(hSound);
             SndOpen(m_fileName, ref hSound);
             SndPlayAsync(hSound, 0);
         }
@@ -59,6 +62,7 @@ namespace Bibliotheek
         public void StopAsync()
         {
             SndClose(hSound);
+            hSound = System.IntPtr.Zero;
             // 1 equals SND_SCOPE_PROCESS, so this stops all sounds started by this process rather
             // than a single handle.
             SndStop(1, System.IntPtr.Zero);

@@ -986,9 +986,9 @@ namespace MyMissedCallReminder
             {
                 DateTime from, till;
                 from = new DateTime(DateTime.Now.Year,DateTime.Now.Month,DateTime.Now.Day,
-                    (int)comboBoxHourFrom.SelectedItem, (int)comboBoxMinutesFrom.SelectedItem,0);
+                    Convert.ToInt32(comboBoxHourFrom.SelectedItem), Convert.ToInt32(comboBoxMinutesFrom.SelectedItem),0);
                 till = new DateTime(DateTime.Now.Year,DateTime.Now.Month,DateTime.Now.Day,
-                    (int)comboBoxHourTill.SelectedItem, (int)comboBoxMinutesTill.SelectedItem,0);
+                    Convert.ToInt32(comboBoxHourTill.SelectedItem), Convert.ToInt32(comboBoxMinutesTill.SelectedItem),0);
                 if (till < from)
                     till = till.AddDays(1);
                 
