@@ -2,7 +2,7 @@
  * Switches notification LEDs off, on or blinking through the native NLED calls, and uses one of
  * them as a vibration source for a set number of seconds. A caller builds an LED with the
  * vibration LED index and calls VibrateGivenPeriod. That call hands the work to a StatusChecker
- * whose own thread turns the LED on, sleeps and turns it off (unless a later vibration still runs
+ * whose own thread turns the LED on, sleeps and turns it off (unless another vibration still runs
  * on it), so the caller is never blocked.
  */
 using System;
