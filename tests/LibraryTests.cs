@@ -106,7 +106,7 @@ namespace Tests
             Assert.Equal(1, RegistryServices.GetLed());
             Assert.True(RegistryServices.GetVibrate() && RegistryServices.GetTone() && RegistryServices.GetPhoneCallAlert()
                 && RegistryServices.GetMessageAlert() && RegistryServices.GetMessageMmsAlert() && RegistryServices.GetMessageEmailAlert());
-            Assert.False(RegistryServices.GetMultilpeTone() || RegistryServices.GetMinimizeToTaskbar() || RegistryServices.GetDebugMode()
+            Assert.False(RegistryServices.GetMultipleTone() || RegistryServices.GetMinimizeToTaskbar() || RegistryServices.GetDebugMode()
                 || RegistryServices.GetMissedPhoneCallAlert() || RegistryServices.GetNoReminderBetween());
             Assert.Equal("\\My Documents\\bugshey.wav", RegistryServices.GetAlertTone());
             Assert.Equal("", RegistryServices.GetAlertEmailTone());

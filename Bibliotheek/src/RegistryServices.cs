@@ -36,7 +36,7 @@ namespace Bibliotheek
         public static bool GetTone() { return GetBool("Tone", true); }
         public static void SetTone(bool value) { SetBool("Tone", value); }
 
-        public static bool GetMultilpeTone() { return GetBool("MultipleTone", false); }
+        public static bool GetMultipleTone() { return GetBool("MultipleTone", false); }
         public static void SetMultipleTone(bool value) { SetBool("MultipleTone", value); }
 
         public static string GetAlertTone() { return GetString("AlertTone", DefaultTone); }

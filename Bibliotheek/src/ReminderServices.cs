@@ -354,7 +354,7 @@ namespace Bibliotheek
 
         /// <summary>
         /// Reads the single alert tone first, then runs two independent checks: GetTone and
-        /// GetMultilpeTone. When both flags are set, the single tone and the per-type tones all
+        /// GetMultipleTone. When both flags are set, the single tone and the per-type tones all
         /// play.
         /// </summary>
         public static void PlayReminder()
@@ -377,7 +377,7 @@ namespace Bibliotheek
             }
 
             // Special behaviour: Different sounds and vibrations for different event types.
-            if (RegistryServices.GetMultilpeTone())
+            if (RegistryServices.GetMultipleTone())
             {
                 // One thread is queued for each event type whose missed count is above zero. When
                 // none is queued, nothing plays in this branch.

@@ -862,7 +862,7 @@ namespace MyMissedCallReminder
             checkBoxEmail.Checked = Bibliotheek.RegistryServices.GetMessageEmailAlert();
             textBoxTone.Text = Bibliotheek.RegistryServices.GetAlertTone();
             checkBoxTone.Checked = Bibliotheek.RegistryServices.GetTone();
-            checkBoxMultipletones.Checked = Bibliotheek.RegistryServices.GetMultilpeTone();
+            checkBoxMultipletones.Checked = Bibliotheek.RegistryServices.GetMultipleTone();
 
             textBoxSmsTone.Text = Bibliotheek.RegistryServices.GetAlertSmsTone();
             textBoxmmsTone.Text = Bibliotheek.RegistryServices.GetAlertMmsTone();
