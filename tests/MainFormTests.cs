@@ -152,7 +152,7 @@ namespace Tests
             F<ComboBox>("comboBoxMinutesFrom").SelectedIndex = 30;
             F<ComboBox>("comboBoxHourTill").SelectedIndex = 7;
             F<ComboBox>("comboBoxMinutesTill").SelectedIndex = 15;
-            Click("menuitem1");
+            Click("applyMenuItem");
 
             Assert.Equal(DateTime.Today.AddHours(22).AddMinutes(30), RegistryServices.GetNoReminderFrom());
             Assert.Equal(DateTime.Today.AddDays(1).AddHours(7).AddMinutes(15), RegistryServices.GetNoReminderTill());
@@ -185,7 +185,7 @@ namespace Tests
             Press("comboBoxMinutesFrom", "7 Return");
             Press("comboBoxHourTill", "1 Return");
             Press("comboBoxMinutesTill", "Down Return");
-            Click("menuitem1");
+            Click("applyMenuItem");
             Assert.Equal(DateTime.Today.AddHours(2).AddMinutes(7), RegistryServices.GetNoReminderFrom());
             Assert.Equal(DateTime.Today.AddDays(1).AddHours(1), RegistryServices.GetNoReminderTill());
         }
@@ -198,7 +198,7 @@ namespace Tests
             File.Delete(log);
             Open();
             F<NumericUpDown>("numericUpDownLED").Value = 4;
-            Click("menuitem1");
+            Click("applyMenuItem");
             string text = File.ReadAllText(log);
             File.Delete(log);
             Assert.Contains("Apply with settings:", text);
@@ -222,17 +222,17 @@ namespace Tests
             list.SelectedItem = "tones" + Path.DirectorySeparatorChar;
             Raise(list, "OnDoubleClick");
             Assert.Equal(new[] { "..", "ring.wav" }, list.Items.Cast<string>().ToArray());
-            Field<MenuItem>(dialog, "menuitem1").PerformClick();
+            Field<MenuItem>(dialog, "selectMenuItem").PerformClick();
             Assert.False(dialog.IsDisposed);
             list.SelectedItem = "ring.wav";
-            Field<MenuItem>(dialog, "menuitem1").PerformClick();
+            Field<MenuItem>(dialog, "selectMenuItem").PerformClick();
             Assert.True(dialog.IsDisposed);
             Assert.Equal(Path.Combine(folder, "ring.wav"), F<TextBox>("textBoxSmsTone").Text);
 
             F<Button>("buttonTone").PerformClick();
             dialog = F<MyOpenFileDialog>("myopenfiledialog");
             Field<ListBox>(dialog, "listBoxFiles").SelectedItem = "tones" + Path.DirectorySeparatorChar;
-            Field<MenuItem>(dialog, "menuitem2").PerformClick();
+            Field<MenuItem>(dialog, "cancelMenuItem").PerformClick();
             Assert.True(dialog.IsDisposed);
             Assert.Equal("\\My Documents\\bugshey.wav", F<TextBox>("textBoxTone").Text);
         }
@@ -262,7 +262,7 @@ namespace Tests
 
             // Apply with only the From hour picked: the boxes left empty count as 0.
             F<ComboBox>("comboBoxHourFrom").SelectedIndex = 3;
-            Click("menuitem1");
+            Click("applyMenuItem");
             Assert.Equal(DateTime.Today.AddHours(3), RegistryServices.GetNoReminderFrom());
             Assert.Equal(DateTime.Today.AddDays(1), RegistryServices.GetNoReminderTill());
         }
@@ -271,16 +271,16 @@ namespace Tests
         public void MinimizeHidesBehindTheTrayIconWhoseClickShowsTheWindow()
         {
             Open();
-            Click("menuitem8");
+            Click("minimizeTaskbarMenuItem");
             Assert.True(F<NotifyIcon>("notifyIcon").Visible);
-            Click("menuitem4");
+            Click("minimizeMenuItem");
             Assert.False(form.Visible);
             Raise(F<NotifyIcon>("notifyIcon"), "OnClick");
             Assert.True(form.Visible);
 
-            Click("menuitem8");
+            Click("minimizeTaskbarMenuItem");
             Assert.False(F<NotifyIcon>("notifyIcon").Visible);
-            Click("menuitem4");
+            Click("minimizeMenuItem");
             Assert.True(form.Visible);
             Assert.Contains("ShowWindow 6", DeviceLog());
         }
@@ -289,13 +289,13 @@ namespace Tests
         public void TestVibrateSwitchesTheLedOnForOneSecond()
         {
             Open();
-            Click("menuitem5");
+            Click("testMenuItem");
             string log = WaitForDeviceLog("LED 1 OFF");
             Assert.True(log.IndexOf("LED 1 ON") >= 0 && log.IndexOf("LED 1 ON") < log.IndexOf("LED 1 OFF"));
 
             File.Delete(Path.Combine(Home, ".wince/device.log"));
             F<NumericUpDown>("numericUpDownLED").Value = 0;
-            Click("menuitem5");
+            Click("testMenuItem");
             Thread.Sleep(1500);
             Assert.DoesNotContain("LED", DeviceLog());
         }
@@ -328,11 +328,11 @@ namespace Tests
             ReminderServices.SetNotification(PlayReminderPath, 15);
             Open();
 
-            ClickAndAnswer("menuitem6", DialogResult.No);
+            ClickAndAnswer("clearMenuItem", DialogResult.No);
             Assert.True(RegistryServices.GetMissedPhoneCallAlert());
             Assert.True(ReminderServices.MyReminderNotificationExists(PlayReminderPath));
 
-            ClickAndAnswer("menuitem6", DialogResult.Yes);
+            ClickAndAnswer("clearMenuItem", DialogResult.Yes);
             Assert.False(RegistryServices.GetMissedPhoneCallAlert());
             Assert.False(RegistryServices.GetUnreadMessagingAlert());
             Assert.False(ReminderServices.MyReminderNotificationExists(PlayReminderPath));
@@ -342,23 +342,23 @@ namespace Tests
         public void StartupWithWindowsCreatesAndDeletesTheShortcut()
         {
             Open();
-            Click("menuitem7");
+            Click("autostartMenuItem");
             Assert.True(ShortcutServices.AutoStartUpShortcutExists());
             Open();
-            Assert.True(F<MenuItem>("menuitem7").Checked);
-            Click("menuitem7");
+            Assert.True(F<MenuItem>("autostartMenuItem").Checked);
+            Click("autostartMenuItem");
             Assert.False(ShortcutServices.AutoStartUpShortcutExists());
-            Assert.False(F<MenuItem>("menuitem7").Checked);
+            Assert.False(F<MenuItem>("autostartMenuItem").Checked);
         }
 
         [Fact]
         public void NoIconInTaskbarTogglesTheSetting()
         {
             Open();
-            Assert.True(F<MenuItem>("menuitem8").Checked);
-            Click("menuitem8");
+            Assert.True(F<MenuItem>("minimizeTaskbarMenuItem").Checked);
+            Click("minimizeTaskbarMenuItem");
             Assert.True(RegistryServices.GetMinimizeToTaskbar());
-            Click("menuitem8");
+            Click("minimizeTaskbarMenuItem");
             Assert.False(RegistryServices.GetMinimizeToTaskbar());
         }
 
@@ -366,7 +366,7 @@ namespace Tests
         public void ExitClosesTheProgram()
         {
             Start();
-            form.Invoke((MethodInvoker)delegate { Click("menuitem3"); });
+            form.Invoke((MethodInvoker)delegate { Click("exitMenuItem"); });
             Assert.True(form.IsDisposed);
         }
 

@@ -24,14 +24,14 @@ namespace MyMissedCallReminder
         private TabPage settingstab;
         private TabPage profilestab;
         private MainMenu mainmenu;
-        private MenuItem menuitem1;
-        private MenuItem menuitem2;
-        private MenuItem menuitem3;
-        private MenuItem menuitem4;
-        private MenuItem menuitem5;
-        private MenuItem menuitem6;
-        private MenuItem menuitem7;
-        private MenuItem menuitem8;
+        private MenuItem applyMenuItem;
+        private MenuItem menuMenuItem;
+        private MenuItem exitMenuItem;
+        private MenuItem minimizeMenuItem;
+        private MenuItem testMenuItem;
+        private MenuItem clearMenuItem;
+        private MenuItem autostartMenuItem;
+        private MenuItem minimizeTaskbarMenuItem;
         private TabPage abouttab;
         private Label label11;
         private Label label10;
@@ -109,14 +109,14 @@ namespace MyMissedCallReminder
         {
             this.components = new System.ComponentModel.Container();
             this.mainmenu = new System.Windows.Forms.MainMenu();
-            this.menuitem1 = new System.Windows.Forms.MenuItem();
-            this.menuitem2 = new System.Windows.Forms.MenuItem();
-            this.menuitem3 = new System.Windows.Forms.MenuItem();
-            this.menuitem4 = new System.Windows.Forms.MenuItem();
-            this.menuitem5 = new System.Windows.Forms.MenuItem();
-            this.menuitem6 = new System.Windows.Forms.MenuItem();
-            this.menuitem7 = new System.Windows.Forms.MenuItem();
-            this.menuitem8 = new System.Windows.Forms.MenuItem();
+            this.applyMenuItem = new System.Windows.Forms.MenuItem();
+            this.menuMenuItem = new System.Windows.Forms.MenuItem();
+            this.exitMenuItem = new System.Windows.Forms.MenuItem();
+            this.minimizeMenuItem = new System.Windows.Forms.MenuItem();
+            this.testMenuItem = new System.Windows.Forms.MenuItem();
+            this.clearMenuItem = new System.Windows.Forms.MenuItem();
+            this.autostartMenuItem = new System.Windows.Forms.MenuItem();
+            this.minimizeTaskbarMenuItem = new System.Windows.Forms.MenuItem();
             this.label1 = new System.Windows.Forms.Label();
             this.label2 = new System.Windows.Forms.Label();
             this.labelsms = new System.Windows.Forms.Label();
@@ -191,53 +191,53 @@ namespace MyMissedCallReminder
             // 
             // mainmenu
             // 
-            this.mainmenu.MenuItems.Add(this.menuitem1);
-            this.mainmenu.MenuItems.Add(this.menuitem2);
+            this.mainmenu.MenuItems.Add(this.applyMenuItem);
+            this.mainmenu.MenuItems.Add(this.menuMenuItem);
             // 
-            // menuitem1
+            // applyMenuItem
             // 
-            this.menuitem1.Text = "Apply";
-            this.menuitem1.Click += new System.EventHandler(this.ApplyMenuItemClick);
+            this.applyMenuItem.Text = "Apply";
+            this.applyMenuItem.Click += new System.EventHandler(this.ApplyMenuItemClick);
             // 
-            // menuitem2
+            // menuMenuItem
             // 
-            this.menuitem2.MenuItems.Add(this.menuitem3);
-            this.menuitem2.MenuItems.Add(this.menuitem4);
-            this.menuitem2.MenuItems.Add(this.menuitem5);
-            this.menuitem2.MenuItems.Add(this.menuitem6);
-            this.menuitem2.MenuItems.Add(this.menuitem7);
-            this.menuitem2.MenuItems.Add(this.menuitem8);
-            this.menuitem2.Text = "Menu";
+            this.menuMenuItem.MenuItems.Add(this.exitMenuItem);
+            this.menuMenuItem.MenuItems.Add(this.minimizeMenuItem);
+            this.menuMenuItem.MenuItems.Add(this.testMenuItem);
+            this.menuMenuItem.MenuItems.Add(this.clearMenuItem);
+            this.menuMenuItem.MenuItems.Add(this.autostartMenuItem);
+            this.menuMenuItem.MenuItems.Add(this.minimizeTaskbarMenuItem);
+            this.menuMenuItem.Text = "Menu";
             // 
-            // menuitem3
+            // exitMenuItem
             // 
-            this.menuitem3.Text = "Exit";
-            this.menuitem3.Click += new System.EventHandler(this.ExitMenuItemClick);
+            this.exitMenuItem.Text = "Exit";
+            this.exitMenuItem.Click += new System.EventHandler(this.ExitMenuItemClick);
             // 
-            // menuitem4
+            // minimizeMenuItem
             // 
-            this.menuitem4.Text = "Minimize";
-            this.menuitem4.Click += new System.EventHandler(this.MinimizeMenuItemClick);
+            this.minimizeMenuItem.Text = "Minimize";
+            this.minimizeMenuItem.Click += new System.EventHandler(this.MinimizeMenuItemClick);
             // 
-            // menuitem5
+            // testMenuItem
             // 
-            this.menuitem5.Text = "Test Vibrate";
-            this.menuitem5.Click += new System.EventHandler(this.TestMenuItemClick);
+            this.testMenuItem.Text = "Test Vibrate";
+            this.testMenuItem.Click += new System.EventHandler(this.TestMenuItemClick);
             // 
-            // menuitem6
+            // clearMenuItem
             // 
-            this.menuitem6.Text = "Clear reminders";
-            this.menuitem6.Click += new System.EventHandler(this.ClearMenuItemClick);
+            this.clearMenuItem.Text = "Clear reminders";
+            this.clearMenuItem.Click += new System.EventHandler(this.ClearMenuItemClick);
             // 
-            // menuitem7
+            // autostartMenuItem
             // 
-            this.menuitem7.Text = "Startup with Windows";
-            this.menuitem7.Click += new System.EventHandler(this.AutostartMenuItemClick);
+            this.autostartMenuItem.Text = "Startup with Windows";
+            this.autostartMenuItem.Click += new System.EventHandler(this.AutostartMenuItemClick);
             // 
-            // menuitem8
+            // minimizeTaskbarMenuItem
             // 
-            this.menuitem8.Text = "No icon in taskbar";
-            this.menuitem8.Click += new System.EventHandler(this.MinimizeTaskbarMenuItemClick);
+            this.minimizeTaskbarMenuItem.Text = "No icon in taskbar";
+            this.minimizeTaskbarMenuItem.Click += new System.EventHandler(this.MinimizeTaskbarMenuItemClick);
             // 
             // label1
             // 
@@ -872,8 +872,8 @@ namespace MyMissedCallReminder
             numericUpDownLED.Value = Convert.ToDecimal(Bibliotheek.RegistryServices.GetLed());
             checkBoxLockConnect.Checked = Bibliotheek.RegistryServices.GetLockOnTalking();
             checkBoxNoWakeup.Checked = Bibliotheek.RegistryServices.GetDoNotWakeup();
-            menuitem7.Checked = Bibliotheek.ShortcutServices.AutoStartUpShortcutExists();
-            menuitem8.Checked = !Bibliotheek.RegistryServices.GetMinimizeToTaskbar();
+            autostartMenuItem.Checked = Bibliotheek.ShortcutServices.AutoStartUpShortcutExists();
+            minimizeTaskbarMenuItem.Checked = !Bibliotheek.RegistryServices.GetMinimizeToTaskbar();
             notifyIcon.Visible = Bibliotheek.RegistryServices.GetMinimizeToTaskbar();
             
 
@@ -1049,28 +1049,28 @@ namespace MyMissedCallReminder
         }
         void AutostartMenuItemClick(object sender, EventArgs e)
         {
-            if (menuitem7.Checked)
+            if (autostartMenuItem.Checked)
                 {
-                    menuitem7.Checked = false;
+                    autostartMenuItem.Checked = false;
                     Bibliotheek.ShortcutServices.DeleteAutostartShortcut();
                 }
 				else
 				{
-                    menuitem7.Checked = true;
+                    autostartMenuItem.Checked = true;
 					Bibliotheek.ShortcutServices.CreateAutostartShortcut();
                 }
         }
         void MinimizeTaskbarMenuItemClick(object sender, EventArgs e)
         {
-            if (menuitem8.Checked)
+            if (minimizeTaskbarMenuItem.Checked)
             {
-                menuitem8.Checked = false;
+                minimizeTaskbarMenuItem.Checked = false;
                 Bibliotheek.RegistryServices.SetMinimizeToTaskbar(true);
                 notifyIcon.Visible = true;
             }
             else
             {
-                menuitem8.Checked = true;
+                minimizeTaskbarMenuItem.Checked = true;
                 Bibliotheek.RegistryServices.SetMinimizeToTaskbar(false);
                 notifyIcon.Visible = false;
             }

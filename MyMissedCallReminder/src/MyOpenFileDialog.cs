@@ -15,8 +15,8 @@ namespace MyMissedCallReminder
         private const string UpEntry = "..";
 
         private MainMenu mainmenu;
-        private MenuItem menuitem1;
-        private MenuItem menuitem2;
+        private MenuItem selectMenuItem;
+        private MenuItem cancelMenuItem;
         private Label labelFolder;
         private ListBox listBoxFiles;
         private MainForm mainform;
@@ -26,26 +26,26 @@ namespace MyMissedCallReminder
         private void InitializeComponent()
         {
             this.mainmenu = new System.Windows.Forms.MainMenu();
-            this.menuitem1 = new System.Windows.Forms.MenuItem();
-            this.menuitem2 = new System.Windows.Forms.MenuItem();
+            this.selectMenuItem = new System.Windows.Forms.MenuItem();
+            this.cancelMenuItem = new System.Windows.Forms.MenuItem();
             this.labelFolder = new System.Windows.Forms.Label();
             this.listBoxFiles = new System.Windows.Forms.ListBox();
             this.SuspendLayout();
             // 
             // mainmenu
             // 
-            this.mainmenu.MenuItems.Add(this.menuitem1);
-            this.mainmenu.MenuItems.Add(this.menuitem2);
+            this.mainmenu.MenuItems.Add(this.selectMenuItem);
+            this.mainmenu.MenuItems.Add(this.cancelMenuItem);
             // 
-            // menuitem1
+            // selectMenuItem
             // 
-            this.menuitem1.Text = "Select";
-            this.menuitem1.Click += new System.EventHandler(this.SelectMenuItemClick);
+            this.selectMenuItem.Text = "Select";
+            this.selectMenuItem.Click += new System.EventHandler(this.SelectMenuItemClick);
             // 
-            // menuitem2
+            // cancelMenuItem
             // 
-            this.menuitem2.Text = "Cancel";
-            this.menuitem2.Click += new System.EventHandler(this.CancelMenuItemClick);
+            this.cancelMenuItem.Text = "Cancel";
+            this.cancelMenuItem.Click += new System.EventHandler(this.CancelMenuItemClick);
             // 
             // labelFolder
             // 
