@@ -96,8 +96,8 @@ namespace Tests
             Assert.Equal(new[] { "Notifications", "Sound", "Vibrate", "Settings", "About" }, TabNames());
             Assert.Equal(new[] { "Apply", "Menu" }, form.Menu.MenuItems.Cast<MenuItem>().Select(m => m.Text).ToArray());
             Assert.Equal(30, F<NumericUpDown>("numericUpDownMinutes").Value);
-            Assert.True(F<RadioButton>("checkBoxMultipletones").Checked);
-            Assert.False(F<RadioButton>("checkBoxTone").Checked);
+            Assert.True(F<RadioButton>("radioButtonMultipletones").Checked);
+            Assert.False(F<RadioButton>("radioButtonTone").Checked);
             Assert.Equal("/tmp/sms.wav", F<TextBox>("textBoxSmsTone").Text);
             Assert.False(F<CheckBox>("checkBoxMMS").Checked);
             Assert.True(F<CheckBox>("checkBoxSMS").Checked);
@@ -135,7 +135,7 @@ namespace Tests
         {
             Open();
             F<NumericUpDown>("numericUpDownMinutes").Value = 7;
-            F<RadioButton>("checkBoxMultipletones").PerformClick();
+            F<RadioButton>("radioButtonMultipletones").PerformClick();
             F<TextBox>("textBoxTone").Text = "/t/call.wav";
             F<TextBox>("textBoxSmsTone").Text = "/t/sms.wav";
             F<TextBox>("textBoxmmsTone").Text = "/t/mms.wav";
@@ -160,8 +160,8 @@ namespace Tests
 
             Open();
             Assert.Equal(7, F<NumericUpDown>("numericUpDownMinutes").Value);
-            Assert.True(F<RadioButton>("checkBoxMultipletones").Checked);
-            Assert.False(F<RadioButton>("checkBoxTone").Checked);
+            Assert.True(F<RadioButton>("radioButtonMultipletones").Checked);
+            Assert.False(F<RadioButton>("radioButtonTone").Checked);
             Assert.Equal(new[] { "/t/call.wav", "/t/sms.wav", "/t/mms.wav", "/t/email.wav" },
                 new[] { "textBoxTone", "textBoxSmsTone", "textBoxmmsTone", "textBoxEmailTone" }.Select(b => F<TextBox>(b).Text).ToArray());
             Assert.False(F<CheckBox>("checkBoxVibrate").Checked);
@@ -214,7 +214,7 @@ namespace Tests
             File.WriteAllText(Path.Combine(folder, "notes.txt"), "");
             Open();
             F<TabControl>("tabcontrol").SelectedTab = F<TabPage>("soundtab");
-            F<RadioButton>("checkBoxMultipletones").PerformClick();
+            F<RadioButton>("radioButtonMultipletones").PerformClick();
 
             F<Button>("buttonSmsTone").PerformClick();
             MyOpenFileDialog dialog = F<MyOpenFileDialog>("myopenfiledialog");
@@ -243,10 +243,10 @@ namespace Tests
             Open();
             F<TabControl>("tabcontrol").SelectedTab = F<TabPage>("soundtab");
             Assert.False(F<TextBox>("textBoxmmsTone").Visible);
-            F<RadioButton>("checkBoxMultipletones").PerformClick();
+            F<RadioButton>("radioButtonMultipletones").PerformClick();
             Assert.True(F<TextBox>("textBoxmmsTone").Visible);
             Assert.True(F<Button>("buttonEmailTone").Visible);
-            F<RadioButton>("checkBoxTone").PerformClick();
+            F<RadioButton>("radioButtonTone").PerformClick();
             Assert.False(F<TextBox>("textBoxmmsTone").Visible);
             Assert.False(F<Button>("buttonEmailTone").Visible);
         }

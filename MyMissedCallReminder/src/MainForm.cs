@@ -53,7 +53,7 @@ namespace MyMissedCallReminder
         private TabPage soundtab;
         private TextBox textBoxTone;
         private Button buttonTone;
-        private Label label4;
+        private Label labelTone;
         private TabPage vibratetab;
         private Label label8;
         private NumericUpDown numericUpDownLED;
@@ -64,13 +64,13 @@ namespace MyMissedCallReminder
         private Label label3;
         private TextBox textBoxEmailTone;
         private Button buttonEmailTone;
-        private Label label19;
+        private Label labelEmailTone;
         private TextBox textBoxmmsTone;
         private Button buttonMmsTone;
-        private Label label16;
+        private Label labelMmsTone;
         private TextBox textBoxSmsTone;
         private Button buttonSmsTone;
-        private Label label13;
+        private Label labelSmsTone;
         private Panel panel1;
         private Label label22;
         private Label label21;
@@ -79,8 +79,8 @@ namespace MyMissedCallReminder
         private Label label20;
         private ComboBox comboBoxMinutesFrom;
         private ComboBox comboBoxHourFrom;
-        private RadioButton checkBoxMultipletones;
-        private RadioButton checkBoxTone;
+        private RadioButton radioButtonMultipletones;
+        private RadioButton radioButtonTone;
         private CheckBox checkBoxNoReminderBetween;
         private MyOpenFileDialog myopenfiledialog;
         private NotifyIcon notifyIcon;
@@ -138,20 +138,20 @@ namespace MyMissedCallReminder
             this.label14 = new System.Windows.Forms.Label();
             this.label15 = new System.Windows.Forms.Label();
             this.soundtab = new System.Windows.Forms.TabPage();
-            this.checkBoxMultipletones = new System.Windows.Forms.RadioButton();
-            this.checkBoxTone = new System.Windows.Forms.RadioButton();
+            this.radioButtonMultipletones = new System.Windows.Forms.RadioButton();
+            this.radioButtonTone = new System.Windows.Forms.RadioButton();
             this.textBoxEmailTone = new System.Windows.Forms.TextBox();
             this.buttonEmailTone = new System.Windows.Forms.Button();
-            this.label19 = new System.Windows.Forms.Label();
+            this.labelEmailTone = new System.Windows.Forms.Label();
             this.textBoxmmsTone = new System.Windows.Forms.TextBox();
             this.buttonMmsTone = new System.Windows.Forms.Button();
-            this.label16 = new System.Windows.Forms.Label();
+            this.labelMmsTone = new System.Windows.Forms.Label();
             this.textBoxSmsTone = new System.Windows.Forms.TextBox();
             this.buttonSmsTone = new System.Windows.Forms.Button();
-            this.label13 = new System.Windows.Forms.Label();
+            this.labelSmsTone = new System.Windows.Forms.Label();
             this.textBoxTone = new System.Windows.Forms.TextBox();
             this.buttonTone = new System.Windows.Forms.Button();
-            this.label4 = new System.Windows.Forms.Label();
+            this.labelTone = new System.Windows.Forms.Label();
             this.vibratetab = new System.Windows.Forms.TabPage();
             this.label8 = new System.Windows.Forms.Label();
             this.numericUpDownLED = new System.Windows.Forms.NumericUpDown();
@@ -405,42 +405,42 @@ namespace MyMissedCallReminder
             // 
             // soundtab
             // 
-            this.soundtab.Controls.Add(this.checkBoxMultipletones);
-            this.soundtab.Controls.Add(this.checkBoxTone);
+            this.soundtab.Controls.Add(this.radioButtonMultipletones);
+            this.soundtab.Controls.Add(this.radioButtonTone);
             this.soundtab.Controls.Add(this.textBoxEmailTone);
             this.soundtab.Controls.Add(this.buttonEmailTone);
-            this.soundtab.Controls.Add(this.label19);
+            this.soundtab.Controls.Add(this.labelEmailTone);
             this.soundtab.Controls.Add(this.textBoxmmsTone);
             this.soundtab.Controls.Add(this.buttonMmsTone);
-            this.soundtab.Controls.Add(this.label16);
+            this.soundtab.Controls.Add(this.labelMmsTone);
             this.soundtab.Controls.Add(this.textBoxSmsTone);
             this.soundtab.Controls.Add(this.buttonSmsTone);
-            this.soundtab.Controls.Add(this.label13);
+            this.soundtab.Controls.Add(this.labelSmsTone);
             this.soundtab.Controls.Add(this.textBoxTone);
             this.soundtab.Controls.Add(this.buttonTone);
-            this.soundtab.Controls.Add(this.label4);
+            this.soundtab.Controls.Add(this.labelTone);
             this.soundtab.Location = new System.Drawing.Point(4, 25);
             this.soundtab.Name = "soundtab";
             this.soundtab.Size = new System.Drawing.Size(230, 239);
             this.soundtab.Text = "Sound";
             // 
-            // checkBoxMultipletones
+            // radioButtonMultipletones
             // 
-            this.checkBoxMultipletones.Location = new System.Drawing.Point(14, 29);
-            this.checkBoxMultipletones.Name = "checkBoxMultipletones";
-            this.checkBoxMultipletones.Size = new System.Drawing.Size(144, 20);
-            this.checkBoxMultipletones.TabIndex = 40;
-            this.checkBoxMultipletones.Text = "Tone per reminder";
-            this.checkBoxMultipletones.CheckedChanged += new System.EventHandler(this.checkBoxMultipletones_CheckStateChanged);
+            this.radioButtonMultipletones.Location = new System.Drawing.Point(14, 29);
+            this.radioButtonMultipletones.Name = "radioButtonMultipletones";
+            this.radioButtonMultipletones.Size = new System.Drawing.Size(144, 20);
+            this.radioButtonMultipletones.TabIndex = 40;
+            this.radioButtonMultipletones.Text = "Tone per reminder";
+            this.radioButtonMultipletones.CheckedChanged += new System.EventHandler(this.radioButtonMultipletones_CheckedChanged);
             // 
-            // checkBoxTone
+            // radioButtonTone
             // 
-            this.checkBoxTone.Location = new System.Drawing.Point(14, 3);
-            this.checkBoxTone.Name = "checkBoxTone";
-            this.checkBoxTone.Size = new System.Drawing.Size(129, 20);
-            this.checkBoxTone.TabIndex = 39;
-            this.checkBoxTone.Text = "General tone";
-            this.checkBoxTone.CheckedChanged += new System.EventHandler(this.checkBoxTone_CheckStateChanged);
+            this.radioButtonTone.Location = new System.Drawing.Point(14, 3);
+            this.radioButtonTone.Name = "radioButtonTone";
+            this.radioButtonTone.Size = new System.Drawing.Size(129, 20);
+            this.radioButtonTone.TabIndex = 39;
+            this.radioButtonTone.Text = "General tone";
+            this.radioButtonTone.CheckedChanged += new System.EventHandler(this.radioButtonTone_CheckedChanged);
             // 
             // textBoxEmailTone
             // 
@@ -460,13 +460,13 @@ namespace MyMissedCallReminder
             this.buttonEmailTone.Visible = false;
             this.buttonEmailTone.Click += new System.EventHandler(this.buttonEmailTone_Click);
             // 
-            // label19
+            // labelEmailTone
             // 
-            this.label19.Location = new System.Drawing.Point(14, 192);
-            this.label19.Name = "label19";
-            this.label19.Size = new System.Drawing.Size(144, 23);
-            this.label19.Text = "Email reminder tone";
-            this.label19.Visible = false;
+            this.labelEmailTone.Location = new System.Drawing.Point(14, 192);
+            this.labelEmailTone.Name = "labelEmailTone";
+            this.labelEmailTone.Size = new System.Drawing.Size(144, 23);
+            this.labelEmailTone.Text = "Email reminder tone";
+            this.labelEmailTone.Visible = false;
             // 
             // textBoxmmsTone
             // 
@@ -486,13 +486,13 @@ namespace MyMissedCallReminder
             this.buttonMmsTone.Visible = false;
             this.buttonMmsTone.Click += new System.EventHandler(this.buttonMmsTone_Click);
             // 
-            // label16
+            // labelMmsTone
             // 
-            this.label16.Location = new System.Drawing.Point(14, 146);
-            this.label16.Name = "label16";
-            this.label16.Size = new System.Drawing.Size(144, 23);
-            this.label16.Text = "Mms reminder tone";
-            this.label16.Visible = false;
+            this.labelMmsTone.Location = new System.Drawing.Point(14, 146);
+            this.labelMmsTone.Name = "labelMmsTone";
+            this.labelMmsTone.Size = new System.Drawing.Size(144, 23);
+            this.labelMmsTone.Text = "Mms reminder tone";
+            this.labelMmsTone.Visible = false;
             // 
             // textBoxSmsTone
             // 
@@ -512,13 +512,13 @@ namespace MyMissedCallReminder
             this.buttonSmsTone.Visible = false;
             this.buttonSmsTone.Click += new System.EventHandler(this.buttonSmsTone_Click);
             // 
-            // label13
+            // labelSmsTone
             // 
-            this.label13.Location = new System.Drawing.Point(14, 100);
-            this.label13.Name = "label13";
-            this.label13.Size = new System.Drawing.Size(144, 23);
-            this.label13.Text = "Sms reminder tone";
-            this.label13.Visible = false;
+            this.labelSmsTone.Location = new System.Drawing.Point(14, 100);
+            this.labelSmsTone.Name = "labelSmsTone";
+            this.labelSmsTone.Size = new System.Drawing.Size(144, 23);
+            this.labelSmsTone.Text = "Sms reminder tone";
+            this.labelSmsTone.Visible = false;
             // 
             // textBoxTone
             // 
@@ -537,12 +537,12 @@ namespace MyMissedCallReminder
             this.buttonTone.Text = "...";
             this.buttonTone.Click += new System.EventHandler(this.ButtonToneClick);
             // 
-            // label4
+            // labelTone
             // 
-            this.label4.Location = new System.Drawing.Point(14, 54);
-            this.label4.Name = "label4";
-            this.label4.Size = new System.Drawing.Size(144, 23);
-            this.label4.Text = "General reminder tone";
+            this.labelTone.Location = new System.Drawing.Point(14, 54);
+            this.labelTone.Name = "labelTone";
+            this.labelTone.Size = new System.Drawing.Size(144, 23);
+            this.labelTone.Text = "General reminder tone";
             // 
             // vibratetab
             // 
@@ -861,8 +861,8 @@ namespace MyMissedCallReminder
             checkBoxMMS.Checked = Bibliotheek.RegistryServices.GetMessageMmsAlert();
             checkBoxEmail.Checked = Bibliotheek.RegistryServices.GetMessageEmailAlert();
             textBoxTone.Text = Bibliotheek.RegistryServices.GetAlertTone();
-            checkBoxTone.Checked = Bibliotheek.RegistryServices.GetTone();
-            checkBoxMultipletones.Checked = Bibliotheek.RegistryServices.GetMultipleTone();
+            radioButtonTone.Checked = Bibliotheek.RegistryServices.GetTone();
+            radioButtonMultipletones.Checked = Bibliotheek.RegistryServices.GetMultipleTone();
 
             textBoxSmsTone.Text = Bibliotheek.RegistryServices.GetAlertSmsTone();
             textBoxmmsTone.Text = Bibliotheek.RegistryServices.GetAlertMmsTone();
@@ -964,7 +964,7 @@ namespace MyMissedCallReminder
             int length = Convert.ToInt32(numericUpDownVibratelength.Value);
             
             Bibliotheek.RegistryServices.SetAlertInterval(interval);
-            Bibliotheek.RegistryServices.SetTone(checkBoxTone.Checked);
+            Bibliotheek.RegistryServices.SetTone(radioButtonTone.Checked);
             Bibliotheek.RegistryServices.SetVibrate(checkBoxVibrate.Checked);
             Bibliotheek.RegistryServices.SetLed(Convert.ToInt32(numericUpDownLED.Value));
             Bibliotheek.RegistryServices.SetAlertTone(textBoxTone.Text);
@@ -975,7 +975,7 @@ namespace MyMissedCallReminder
             Bibliotheek.RegistryServices.SetVibrateLength(length);
             Bibliotheek.RegistryServices.SetLockOnTalking(checkBoxLockConnect.Checked);
             Bibliotheek.RegistryServices.SetDoNotWakeup(checkBoxNoWakeup.Checked);
-            Bibliotheek.RegistryServices.SetMultipleTone(checkBoxMultipletones.Checked);
+            Bibliotheek.RegistryServices.SetMultipleTone(radioButtonMultipletones.Checked);
 
             Bibliotheek.RegistryServices.SetAlertToneSms(textBoxSmsTone.Text);
             Bibliotheek.RegistryServices.SetAlertToneMms(textBoxmmsTone.Text);
@@ -1093,12 +1093,12 @@ namespace MyMissedCallReminder
                     break;
             }
         }
-        void checkBoxMultipletones_CheckStateChanged(object sender, EventArgs e)
+        void radioButtonMultipletones_CheckedChanged(object sender, EventArgs e)
         {
-            label4.Text = "Call reminder tone";
-            label13.Visible = true;
-            label16.Visible = true;
-            label19.Visible = true;
+            labelTone.Text = "Call reminder tone";
+            labelSmsTone.Visible = true;
+            labelMmsTone.Visible = true;
+            labelEmailTone.Visible = true;
             textBoxSmsTone.Visible = true;
             textBoxmmsTone.Visible = true;
             textBoxEmailTone.Visible = true;
@@ -1106,12 +1106,12 @@ namespace MyMissedCallReminder
             buttonMmsTone.Visible = true;
             buttonEmailTone.Visible = true;
         }
-        void checkBoxTone_CheckStateChanged(object sender, EventArgs e)
+        void radioButtonTone_CheckedChanged(object sender, EventArgs e)
         {
-            label4.Text = "General reminder tone";
-            label13.Visible = false;
-            label16.Visible = false;
-            label19.Visible = false;
+            labelTone.Text = "General reminder tone";
+            labelSmsTone.Visible = false;
+            labelMmsTone.Visible = false;
+            labelEmailTone.Visible = false;
             textBoxSmsTone.Visible = false;
             textBoxmmsTone.Visible = false;
             textBoxEmailTone.Visible = false;
