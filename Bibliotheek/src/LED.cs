@@ -105,9 +105,8 @@ namespace Bibliotheek
             if (this.vibrateLEDid > 0)
             {
                 // An index of 0 or below skips vibration entirely. Constructing the checker is
-                // what starts its thread; the local is never read afterwards.
-                StatusChecker checker;
-                checker = new StatusChecker(this.vibrateLEDid, seconds);
+                // what starts its thread.
+                new StatusChecker(this.vibrateLEDid, seconds);
             }
         }
     }
@@ -134,8 +133,7 @@ namespace Bibliotheek
         {
             this.vibrateLEDid = vibrateLEDid;
             this.seconds = seconds;
-            Thread ThreadPlayAndVibrate = new Thread(new ThreadStart(ThreadWorker));
-            ThreadPlayAndVibrate.Start();
+            new Thread(new ThreadStart(ThreadWorker)).Start();
         }
 
         private void ThreadWorker()
@@ -148,7 +146,7 @@ namespace Bibliotheek
             Application.DoEvents();
             // Blocks only this worker thread; 3 seconds becomes 3000 ms. seconds must be zero or
             // positive for Thread.Sleep to accept the value.
-            Thread.Sleep(0 + this.seconds * 1000);
+            Thread.Sleep(this.seconds * 1000);
             lock (running)
                 if (--running[this.vibrateLEDid] == 0)
                     LED.SetLedStatus(this.vibrateLEDid, LED.Status.OFF);

@@ -156,9 +156,8 @@ namespace Bibliotheek
             IntPtr[] rghNotifications = new IntPtr[count];
             CeGetUserNotificationHandles(rghNotifications, count, out count);
 
-            // Stays false unless a record's name matches search exactly; string Equals compares
-            // ordinally and is case-sensitive.
-            bool result = false;
+            // A record's name must match search exactly; string Equals compares ordinally and is
+            // case-sensitive.
             // count, already used to size the handle array, is reused for each record's byte size.
             // A record whose second, filling read fails is skipped.
             foreach (IntPtr hNotify in rghNotifications)
@@ -196,14 +195,13 @@ namespace Bibliotheek
                     if (appName.Equals(search))
                     {
                         // Returns at the first match, so the remaining handles are never read.
-                        result = true;
                         return true;
                     }
                 }
             }
             // Reached only when no record matched, which includes the case where no notifications
             // exist and the array is empty.
-            return result;
+            return false;
         }
 
         /// <summary>
@@ -385,8 +383,7 @@ namespace Bibliotheek
                 if (RegistryServices.GetMissedCallsFromRegistry() > 0)
                 {
                     ThreadPlayAndVibrate thr = new ThreadPlayAndVibrate();
-                    Thread t = null;
-                    t = new Thread(delegate()
+                    Thread t = new Thread(delegate()
                     {
                         // The tone path is read inside the delegate, so it is looked up when the
                         // thread runs, not when it is queued.
@@ -398,8 +395,7 @@ namespace Bibliotheek
                 if (RegistryServices.GetMissedSMSsFromRegistry() > 0)
                 {
                     ThreadPlayAndVibrate thr = new ThreadPlayAndVibrate();
-                    Thread t = null;
-                    t = new Thread(delegate()
+                    Thread t = new Thread(delegate()
                     {
                         thr.PlayAndVibrate(RegistryServices.GetAlertSmsTone());
                     });
@@ -409,8 +405,7 @@ namespace Bibliotheek
                 if (RegistryServices.GetMissedMMSsFromRegistry() > 0)
                 {
                     ThreadPlayAndVibrate thr = new ThreadPlayAndVibrate();
-                    Thread t = null;
-                    t = new Thread(delegate()
+                    Thread t = new Thread(delegate()
                     {
                         thr.PlayAndVibrate(RegistryServices.GetAlertMmsTone());
                     });
@@ -420,8 +415,7 @@ namespace Bibliotheek
                 if (RegistryServices.GetMissedEmailsFromRegistry() > 0)
                 {
                     ThreadPlayAndVibrate thr = new ThreadPlayAndVibrate();
-                    Thread t = null;
-                    t = new Thread(delegate()
+                    Thread t = new Thread(delegate()
                     {
                         thr.PlayAndVibrate(RegistryServices.GetAlertEmailTone());
                     });

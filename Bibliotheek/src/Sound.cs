@@ -47,8 +47,7 @@ namespace Bibliotheek
 
         public void Play()
         {
-            Thread ThreadPlayAndVibrate = new Thread(new ThreadStart(ThreadWorker));
-            ThreadPlayAndVibrate.Start();
+            new Thread(new ThreadStart(ThreadWorker)).Start();
         }
 
         public void PlayAsync()
@@ -63,9 +62,8 @@ namespace Bibliotheek
         {
             SndClose(hSound);
             hSound = System.IntPtr.Zero;
-            // 1 equals SND_SCOPE_PROCESS, so this stops all sounds started by this process rather
-            // than a single handle.
-            SndStop(1, System.IntPtr.Zero);
+            // Stops all sounds started by this process rather than a single handle.
+            SndStop(SND_SCOPE_PROCESS, System.IntPtr.Zero);
         }
 
         private void ThreadWorker()
