@@ -916,9 +916,9 @@ namespace MyMissedCallReminder
         {
             this.Width = Bibliotheek.ResizeServices.Width;
             this.Height = Bibliotheek.ResizeServices.Height;
-            if (Bibliotheek.ResizeServices.Height == 240 || Bibliotheek.ResizeServices.Height == 480)
+            if (Bibliotheek.ResizeServices.Height == Bibliotheek.ResizeServices.SQVGA_HEIGHT || Bibliotheek.ResizeServices.Height == Bibliotheek.ResizeServices.SVGA_HEIGHT)
             {
-                if (Bibliotheek.ResizeServices.Height == 240)
+                if (Bibliotheek.ResizeServices.Height == Bibliotheek.ResizeServices.SQVGA_HEIGHT)
                     tabcontrol.Height = Bibliotheek.ResizeServices.Height - 55;
                 else
                     tabcontrol.Height = Bibliotheek.ResizeServices.Height - 110;
@@ -952,7 +952,7 @@ namespace MyMissedCallReminder
             if (Bibliotheek.RegistryServices.GetMinimizeToTaskbar())
                 this.Hide();
             else
-                Bibliotheek.ReminderServices.ShowWindow(Handle, 6);
+                Bibliotheek.ReminderServices.ShowWindow(Handle, Bibliotheek.ReminderServices.SW_MINIMIZED);
         }
         void notifyIcon_Click(object sender, EventArgs e)
         {
